@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Driving is 0, so an unassigned BusStates field defaults to Driving.
+/// </summary>
+public enum BusStates {
+  Driving,
+  Stopped
+}
