@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum BusStates {
-    Stopped,
-    Driving
-}
-
 /// <summary>
 /// Drives the bus round a closed loop of named iTween paths and waits at each stop before starting
 /// the next leg.
