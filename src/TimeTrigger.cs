@@ -21,7 +21,7 @@ public class TimeTrigger
 		{
 			if(!triggered)
 			{
-				if(hour >= this.hour && minutes >= this.minutes)
+				if(hour > this.hour || (hour == this.hour && minutes >= this.minutes))
 				{
 					trigger ();
 					triggered = true;

@@ -75,7 +75,7 @@ public class WorldTimeTriggers : MonoBehaviour {
 		int mins = (int)(timeRemainder / REALWORLD_SECONDS_TO_INGAME_MINUTES);
 		
 		minutes += mins;
-		timeRemainder -= mins;
+		timeRemainder -= mins * REALWORLD_SECONDS_TO_INGAME_MINUTES;
 		
 		// At most one hour is carried per call, and hours never wraps after 23.
 		if(minutes >= 60)
