@@ -44,6 +44,7 @@ public class MissSmithMovement : MonoBehaviour {
         worldTimeTriggers.addTrigger(new TimeTrigger(7, 34,
                                                      delegate() {
             Debug.Log("Smith enters the office!");
+            this.transform.parent = null;
             pathSettings["path"] = iTweenPath.GetPath("MisterSmithEntersOffice");
             iTween.MoveTo(this.gameObject, pathSettings);
         }));

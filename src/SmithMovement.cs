@@ -96,6 +96,7 @@ public class SmithMovement : MonoBehaviour {
                                                         pathSettings["speed"] = speed;
                                                         this.transform.parent = null;
                                                         pathSettings["looptype"] = iTween.LoopType.none;
+                                                        iTween.Stop(this.gameObject);
                                                         onPathComplete();
                                                      }));
     }

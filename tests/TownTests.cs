@@ -113,6 +113,14 @@ public class JobTests {
         Assert.Null(smith.parent);
         Assert.NotEqual(bus.position, smith.position);
         Assert.Equal(new[] { "WalkCycleMale" }, model.playing);
+
+        // At 14:30 he leaves the office walk and rides the bus again.
+        Town.Run("14:31");
+        boarded = bus.position;
+        Town.Run("14:40");
+        Assert.Same(bus, smith.parent);
+        Assert.NotEqual(boarded, bus.position);
+        Near(bus.position, smith.position);
     }
 
     [Fact]
@@ -142,6 +150,14 @@ public class JobTests {
 
         Town.Run("07:36");
         Assert.NotEqual(bus.position, missSmith.position);
+
+        // Her walk ends at 07:51; she stays there while the bus drives on.
+        Town.Run("07:55");
+        Vector3 busAt0755 = bus.position;
+        Town.Run("08:00");
+        Assert.Null(missSmith.parent);
+        Near(new Vector3(-4, 0, 72), missSmith.position);
+        Assert.NotEqual(busAt0755, bus.position);
     }
 
     [Fact]
