@@ -190,7 +190,6 @@ namespace UnityEngine {
     }
 
     public enum TextAnchor {
-        UpperLeft,
         MiddleCenter
     }
 

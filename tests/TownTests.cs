@@ -23,10 +23,6 @@ public class JobTests {
         Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", was " + actual);
     }
 
-    private static WorldTimeTriggers Clock() {
-        return (WorldTimeTriggers)GameObject.Find("Main Camera").GetComponent(typeof(WorldTimeTriggers));
-    }
-
     /// <summary>
     /// Runs frames until the condition holds and returns how many it took.
     /// </summary>
@@ -40,7 +36,7 @@ public class JobTests {
 
     [Fact]
     public void ClockMovesOnFiresTriggersAtTheirTimeAndIsDrawn() {
-        WorldTimeTriggers clock = Clock();
+        WorldTimeTriggers clock = (WorldTimeTriggers)GameObject.Find("Main Camera").GetComponent(typeof(WorldTimeTriggers));
         Engine.Frame(Town.FrameTime);
         int firedAt = 0;
         clock.addTrigger(new TimeTrigger(7, 3, delegate() { firedAt = clock.getTimeInMinutes(); }));
@@ -85,10 +81,9 @@ public class JobTests {
         }
         string[] busLines = log.ToString().Split('\n').Where(line => line.StartsWith("Bus")).ToArray();
         string[] legs = { "BusParkToSmith", "BusSmithToWatson", "BusWatsonToDoctor", "BusDoctorToOffice", "BusOfficeToPark" };
-        string[] expected = legs.Concat(new[] { "BusParkToSmith" })
-                                .SelectMany(leg => new[] { "Bus starting path: " + leg, "Bus stopped" }).ToArray();
-        Assert.Equal(expected.Take(busLines.Length), busLines);
-        Assert.Equal(expected.Length - 1, busLines.Length);
+        // After BusOfficeToPark the loop starts over with BusParkToSmith.
+        Assert.Equal(legs.SelectMany(leg => new[] { "Bus starting path: " + leg, "Bus stopped" })
+                         .Append("Bus starting path: BusParkToSmith"), busLines);
     }
 
     [Fact]
