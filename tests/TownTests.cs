@@ -24,6 +24,15 @@ public class JobTests {
     }
 
     /// <summary>
+    /// The character rides the bus: its child, standing at the bus's origin.
+    /// </summary>
+    private static void RidesTheBus(Transform character) {
+        Transform bus = Find("Bus placeholder");
+        Assert.Same(bus, character.parent);
+        Near(bus.position, character.position);
+    }
+
+    /// <summary>
     /// Runs frames until the condition holds and returns how many it took.
     /// </summary>
     private static int FramesUntil(Func<bool> condition) {
@@ -99,9 +108,8 @@ public class JobTests {
         Town.Run("07:14");
         Vector3 boarded = bus.position;
         Town.Run("07:20");
-        Assert.Same(bus, smith.parent);
         Assert.NotEqual(boarded, bus.position);
-        Near(bus.position, smith.position);
+        RidesTheBus(smith);
         Assert.Empty(model.playing);
 
         Town.Run("07:56");
@@ -113,9 +121,8 @@ public class JobTests {
         Town.Run("14:31");
         boarded = bus.position;
         Town.Run("14:40");
-        Assert.Same(bus, smith.parent);
         Assert.NotEqual(boarded, bus.position);
-        Near(bus.position, smith.position);
+        RidesTheBus(smith);
     }
 
     [Fact]
@@ -140,8 +147,7 @@ public class JobTests {
         Assert.NotEqual(new Vector3(232, 0, 150), missSmith.position);
 
         Town.Run("07:20");
-        Assert.Same(bus, missSmith.parent);
-        Near(bus.position, missSmith.position);
+        RidesTheBus(missSmith);
 
         Town.Run("07:36");
         Assert.NotEqual(bus.position, missSmith.position);
@@ -158,7 +164,6 @@ public class JobTests {
     [Fact]
     public void MrHansenWalksTheDogThenLeavesHomeAndRidesTheBus() {
         Transform hansen = Find("MrHansen placeholder");
-        Transform bus = Find("Bus placeholder");
 
         Town.Run("07:01");
         Assert.NotEqual(new Vector3(40, 0, -20), hansen.position);
@@ -168,14 +173,12 @@ public class JobTests {
         Assert.Null(hansen.parent);
 
         Town.Run("08:30");
-        Assert.Same(bus, hansen.parent);
-        Near(bus.position, hansen.position);
+        RidesTheBus(hansen);
     }
 
     [Fact]
     public void DocWatsonJogsRidesToWorkAndRidesOnAfterWork() {
         Transform watson = Find("DocWatson placeholder");
-        Transform bus = Find("Bus placeholder");
 
         Town.Run("07:02");
         Assert.NotEqual(new Vector3(225, 0, 270), watson.position);
@@ -183,15 +186,14 @@ public class JobTests {
         Town.Run("08:23");
         Near(new Vector3(225, 0, 270), watson.position);
         Town.Run("08:27");
-        Assert.Same(bus, watson.parent);
+        RidesTheBus(watson);
 
         Town.Run("08:39");
         Assert.Null(watson.parent);
         Near(new Vector3(122, 0, 255), watson.position);
 
         Town.Run("08:43");
-        Assert.Same(bus, watson.parent);
-        Near(bus.position, watson.position);
+        RidesTheBus(watson);
     }
 
     [Fact]
