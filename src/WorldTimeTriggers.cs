@@ -13,17 +13,15 @@ public class WorldTimeTriggers : MonoBehaviour {
 
 	private float timeRemainder; 
 	
-	private ArrayList triggers;
+	// Other scripts add triggers from their own Start, which may run before this one's, so the
+	// list exists from the start.
+	private ArrayList triggers = new ArrayList();
 
 	private CameraFollow cameraFollow;
 
 	// Use this for initialization
 	void Start () 
 	{
-		// Other scripts add triggers from their own Start, so this list must exist before they
-		// call addTrigger.
-		triggers = new ArrayList();
-	
 		CameraFollow col = this.GetComponent(typeof(CameraFollow)) as CameraFollow;
 		cameraFollow = col;
 	}

@@ -46,11 +46,11 @@ public class JobTests {
     [Fact]
     public void ClockMovesOnFiresTriggersAtTheirTimeAndIsDrawn() {
         WorldTimeTriggers clock = (WorldTimeTriggers)GameObject.Find("Main Camera").GetComponent(typeof(WorldTimeTriggers));
-        Engine.Frame(Town.FrameTime);
         int firedAt = 0;
+        // Added before the clock's own Start has run.
         clock.addTrigger(new TimeTrigger(7, 3, delegate() { firedAt = clock.getTimeInMinutes(); }));
 
-        int frames = 1 + FramesUntil(() => clock.getTimeInMinutes() == 7 * 60 + 5);
+        int frames = FramesUntil(() => clock.getTimeInMinutes() == 7 * 60 + 5);
         Assert.Equal(7 * 60 + 3, firedAt);
         Assert.Equal("07:05", Engine.screen);
 
