@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Shows one numbered question at a time and reports the first number key pressed through a
-/// callback.
+/// Shows one numbered question at a time and reports the first listed number key pressed through
+/// a callback.
 /// </summary>
 public class GUIChoiceRequest : MonoBehaviour {
 
@@ -36,9 +36,9 @@ public class GUIChoiceRequest : MonoBehaviour {
             return;
         }
 
-        // The index equals the key's digit, so Alpha1 returns 1. Any digit from 0 to 9 is
-        // accepted, not only the listed ones.
-        for (int i = 0; i < keyNumbers.Length; ++i) {
+        // The index equals the key's digit, so Alpha1 returns 1. Only the listed numbers, 1 to
+        // choiceCount, are accepted.
+        for (int i = 1; i <= choiceCount && i < keyNumbers.Length; ++i) {
             if (Input.GetKeyDown(keyNumbers[i])) {
                 userChoice = i;
 

@@ -54,8 +54,8 @@ public class SmithMovement : MonoBehaviour {
                                                                                        responses,
                                                                                        delegate(int i) {
                                                             Debug.Log("Answer " + i);
-                                                            // Only 1 switches the camera; 2, 0 or any other
-                                                            // digit keeps it on Smith.
+                                                            // Only 1 switches the camera; 2 keeps it on
+                                                            // Smith.
                                                             if (i == 1) {
                                                                 Debug.Log("Changing to DocWatson");
                                                                 worldTimeTriggers.getFollowScript().target = GameObject.Find ("DocWatson placeholder");

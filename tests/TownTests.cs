@@ -258,13 +258,14 @@ public class RuleTests {
     }
 
     [Fact]
-    public void ChoiceIgnoresDigitsWhileNoQuestionIsOpenAndKeepsTheFirstAnswer() {
+    public void ChoiceIgnoresDigitsWhileNoQuestionIsOpenAndUnlistedDigitsAndKeepsTheFirstAnswer() {
         Town.Build();
         GUIChoiceRequest choice = (GUIChoiceRequest)GameObject.Find("Main Camera").GetComponent(typeof(GUIChoiceRequest));
         Town.Run("07:21", "07:20=Alpha1");
         Assert.Equal(-1, choice.GetQueryResult());
 
-        Town.Run("07:27", "07:25=Alpha2", "07:26=Alpha1");
+        // The question lists 1 and 2 only.
+        Town.Run("07:27", "07:24=Alpha0", "07:24=Alpha7", "07:25=Alpha2", "07:26=Alpha1");
         Assert.Equal(2, choice.GetQueryResult());
         Assert.Equal("MisterSmith placeholder", CameraFollow.instance.target.name);
     }
