@@ -29,7 +29,7 @@ public class PlayerController : MonoBehaviour {
 
         // Normalizing keeps diagonal speed equal to straight speed; a zero vector stays zero.
         direction.Normalize();
-        this.transform.Translate(direction * Time.deltaTime * speed);
+        this.transform.Translate(direction * Time.deltaTime * speed, Space.World);
 
     }
 }

@@ -176,6 +176,11 @@ namespace UnityEngine {
         }
     }
 
+    public enum Space {
+        World,
+        Self
+    }
+
     /// <summary>
     /// Position and rotation, kept relative to the parent so that a child moves and turns with it.
     /// There is no scale.
@@ -242,10 +247,11 @@ namespace UnityEngine {
         }
 
         /// <summary>
-        /// Moves by the translation in the object's own space, as Unity's default Space.Self does.
+        /// Moves by the translation in the object's own space, as Unity's default Space.Self does,
+        /// or as it stands with Space.World.
         /// </summary>
-        public void Translate(Vector3 translation) {
-            position = position + rotation * translation;
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self) {
+            position = position + (relativeTo == Space.World ? translation : rotation * translation);
         }
 
         public void LookAt(Transform target) {

@@ -231,11 +231,13 @@ public class JobTests {
     [Fact]
     public void PlayerMovesForwardWithTheUpArrow() {
         Transform player = Find("Player");
+        // Turned to face east, forward is east.
+        player.rotation = Quaternion.Euler(0, 90, 0);
         Vector3 start = player.position;
         Town.Run("07:02", "07:01=UpArrow");
         // A game minute is 1.44 s, give or take a frame.
-        Assert.InRange(player.position.z - start.z, 5 * 1.44f - 0.1f, 5 * 1.44f + 0.1f);
-        Assert.Equal(start.x, player.position.x);
+        Assert.InRange(player.position.x - start.x, 5 * 1.44f - 0.1f, 5 * 1.44f + 0.1f);
+        Assert.InRange(player.position.z - start.z, -0.01f, 0.01f);
     }
 }
 
