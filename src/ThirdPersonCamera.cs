@@ -78,11 +78,11 @@ public class ThirdPersonCamera : MonoBehaviour {
 			
 		int count = 0; 
 		
-		// Rotate and place at least once a frame, then repeat while the view stays blocked, up to
+		// Rotate once a frame; place at least once, then again while the view stays blocked, up to
 		// maxOcclusionChecks passes.
+		cameraRotation();
 		do
 		{
-			cameraRotation();
 			updatePosition();
 			count++;
 		} while(checkIfOccluded(count));
@@ -217,9 +217,9 @@ public class ThirdPersonCamera : MonoBehaviour {
 				isOccluded = true;
 				nearestDistance -= occlusionDistanceStep; 
 				
-				if(distance < 0.25f)
+				if(nearestDistance < 0.25f)
 				{
-					distance = 0.25f; 
+					nearestDistance = 0.25f; 
 				}
 			}
 			else

@@ -35,7 +35,7 @@ public class JobTests {
     /// <summary>
     /// Runs frames until the condition holds and returns how many it took.
     /// </summary>
-    private static int FramesUntil(Func<bool> condition) {
+    internal static int FramesUntil(Func<bool> condition) {
         int frames = 0;
         for (; !condition(); frames++) {
             Engine.Frame(Town.FrameTime);
@@ -226,6 +226,14 @@ public class JobTests {
         Town.Run("07:29");
         Assert.True(bus.distance < 3.0f, "distance " + bus.distance);
         Near(Find("Bus placeholder").position - new Vector3(0, 0, bus.distance), camera.position);
+
+        // A wall just behind the office stop keeps the view blocked while the bus waits there; the
+        // pull-in stops at 0.25.
+        GameObject wall = new GameObject("Wall");
+        wall.transform.position = new Vector3(0, 1, 59.4f);
+        wall.AddComponent<BoxCollider>().size = new Vector3(10, 10, 0.4f);
+        Town.Run("07:45");
+        Assert.True(bus.distance >= 0.25f, "distance " + bus.distance);
     }
 
     [Fact]
@@ -270,6 +278,25 @@ public class RuleTests {
         Town.Run("07:27", "07:24=Alpha0", "07:24=Alpha7", "07:25=Alpha2", "07:26=Alpha1");
         Assert.Equal(2, choice.GetQueryResult());
         Assert.Equal("MisterSmith placeholder", CameraFollow.instance.target.name);
+    }
+
+    [Fact]
+    public void BusCameraTakesTheMouseOnceAFrameWhileTheViewIsBlocked() {
+        // The last of these frames is the first that the doctor's blocks.
+        Town.Build();
+        int blocked = JobTests.FramesUntil(() => ThirdPersonCamera.instance.distance < 4);
+
+        // The same mouse move, in the blocked frame or in the one before, turns the camera alike.
+        Vector3[] facing = new Vector3[2];
+        for (int before = 0; before < 2; before++) {
+            Town.Build();
+            for (int frame = 1; frame <= blocked; frame++) {
+                Input.axes["Mouse Y"] = frame == blocked - before ? 1 : 0;
+                Engine.Frame(Town.FrameTime);
+            }
+            facing[before] = Camera.main.transform.forward;
+        }
+        JobTests.Near(facing[1], facing[0]);
     }
 
     [Fact]
