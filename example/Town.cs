@@ -43,7 +43,6 @@ public static class Town {
         busCamera.AddComponent<Camera>();
         busCamera.AddComponent<ThirdPersonCamera>().distance = 4;
 
-        // WorldTimeTriggers starts before the characters, which add their triggers to it.
         GameObject mainCamera = new GameObject("Main Camera");
         mainCamera.tag = "MainCamera";
         mainCamera.AddComponent<Camera>();
