@@ -21,7 +21,7 @@ public class DayNightCycle : MonoBehaviour {
 
         // Half a turn per day: 06:00 gives 0° and 18:00 gives 90°. Before sunrise the value is
         // negative, and C# % keeps that sign.
-        rotAngle = (float)(worldTimeTriggers.getTimeInMinutes() - SUNRISE) / (float)(MINUTES_PER_DAY) * 180.0f;
+        rotAngle = (float)(worldTimeTriggers.getTimeInMinutes() - SUNRISE) / MINUTES_PER_DAY * 180.0f;
         rotAngle = rotAngle % 180.0f;
 
         this.transform.localEulerAngles = new Vector3(rotAngle, 0, 0);

@@ -20,36 +20,36 @@ public class WatsonMovement : MonoBehaviour {
 		GameObject theMainCamera = GameObject.Find("Main Camera");
 		var worldTime = (WorldTimeTriggers)theMainCamera.GetComponent(typeof(WorldTimeTriggers));
 		
-		worldTime.addTrigger(new TimeTrigger(7,1,(TimeTrigger.Trigger)(delegate(){
+		worldTime.addTrigger(new TimeTrigger(7,1,delegate(){
 			pathSettings["path"] = iTweenPath.GetPath("DocWatsonJog");					
 			iTween.MoveTo(this.gameObject, pathSettings);
-		})));
+		}));
 		
-		worldTime.addTrigger(new TimeTrigger(8,24,(TimeTrigger.Trigger)(delegate(){
+		worldTime.addTrigger(new TimeTrigger(8,24,delegate(){
 			pathSettings["path"] = iTweenPath.GetPath("DocWatsonLeavesHome");
 			// Hashtable.Add throws on an existing key; this only works because the 8:28 trigger
 			// removes "oncomplete" before 8:40 adds it again.
 			pathSettings.Add ("oncomplete", "onPathComplete");
 			iTween.MoveTo(this.gameObject, pathSettings);
 			
-		})));
+		}));
 		
-		worldTime.addTrigger(new TimeTrigger(8,28,(TimeTrigger.Trigger)(delegate(){
+		worldTime.addTrigger(new TimeTrigger(8,28,delegate(){
 			pathSettings["path"] = iTweenPath.GetPath("DocWatsonAtWork");
 			// Detach from the bus first so the walk runs in world space instead of riding along
 			// with the bus.
 			this.transform.parent = null;
 			pathSettings.Remove("oncomplete");
 			iTween.MoveTo(this.gameObject, pathSettings);
-		})));
+		}));
 		
-		worldTime.addTrigger(new TimeTrigger(8,40,(TimeTrigger.Trigger)(delegate(){
+		worldTime.addTrigger(new TimeTrigger(8,40,delegate(){
 			//Leave work			
 			Debug.Log ("Leaves doctors office");
 			pathSettings["path"] = iTweenPath.GetPath("DocWatsonLeavesWork");			
 			pathSettings.Add ("oncomplete", "onPathComplete");
 			iTween.MoveTo(this.gameObject, pathSettings);
-		})));
+		}));
 		
 	}
 	
