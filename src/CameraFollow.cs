@@ -44,7 +44,6 @@ public class CameraFollow : MonoBehaviour {
 	//---------------------------------------------------------------------------------------
 	// initialization for Camera position of the new Target
 	void getFollower(){		
-		Vector3 newCameraPosition = new Vector3();
 		// Replaces whatever target was assigned in the inspector, after Start has already placed
 		// the camera once.
 		target = GameObject.Find ("MisterSmith placeholder");
@@ -61,7 +60,7 @@ public class CameraFollow : MonoBehaviour {
 		
 		instance.targetLookAtTransform = lookHelper.transform;
 		instance.transform.rotation = lookHelper.transform.rotation;
-		newCameraPosition = target.transform.position;
+		Vector3 newCameraPosition = target.transform.position;
 		// Offsets along world z rather than the target's forward; Update repositions the camera
 		// from the target's own axes on the next frame.
 		newCameraPosition.z -= followDistance;		
@@ -83,10 +82,8 @@ public class CameraFollow : MonoBehaviour {
 		transform.position = target.transform.position - (target.transform.forward * followDistance);			
 		transform.position = transform.position + (target.transform.up * followHeight);
 
-		Vector3 diff = target.transform.position - transform.position;
-		
-		Vector3 facingTarget = new Vector3(diff.x,diff.y,diff.z);
-		Vector3 facingCamera = new Vector3(transform.forward.x,transform.forward.y,transform.forward.z);
+		Vector3 facingTarget = target.transform.position - transform.position;
+		Vector3 facingCamera = transform.forward;
 		
 		facingTarget.Normalize();
 		facingCamera.Normalize();
@@ -110,8 +107,7 @@ public class CameraFollow : MonoBehaviour {
 	/// </summary>
 	public static float AngleTo(Vector3 source, Vector3 dest){
 		if(source == dest) return 0.0f;
-		float floatVal = Vector3.Dot(source, dest);
-		return Mathf.Acos(floatVal);
+		return Mathf.Acos(Vector3.Dot(source, dest));
 	}
 	
 	/// <summary>

@@ -22,8 +22,7 @@ public class WorldTimeTriggers : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		CameraFollow col = this.GetComponent(typeof(CameraFollow)) as CameraFollow;
-		cameraFollow = col;
+		cameraFollow = this.GetComponent(typeof(CameraFollow)) as CameraFollow;
 	}
 	
 	// Update is called once per frame
