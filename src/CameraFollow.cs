@@ -18,7 +18,7 @@ public class CameraFollow : MonoBehaviour {
 	
 	public Transform targetLookAtTransform;
 	private Vector3 upVector = new Vector3(0.0f, 1.0f, 0.0f);
-    private BusPassengers bs;
+    private BusPassengers busPassengers;
 	//---------------------------------------------------------------------------------------
 	void Awake() {
 		// Set in Awake so that instance is ready when getFollower uses it during Start.
@@ -26,7 +26,7 @@ public class CameraFollow : MonoBehaviour {
 	}
 	//---------------------------------------------------------------------------------------
 	void Start() {
-        bs = new BusPassengers();
+        busPassengers = new BusPassengers();
 		// Set camera Position
 		transform.position = target.transform.position - (target.transform.forward * followDistance);
 
@@ -55,7 +55,7 @@ public class CameraFollow : MonoBehaviour {
 		// always set.
 		if(lookHelper == null){
 			lookHelper = new GameObject ("targetLookAt");
-			lookHelper.transform.position = new Vector3(0,0,0);
+			lookHelper.transform.position = Vector3.zero;
 		}
 		
 		instance.targetLookAtTransform = lookHelper.transform;
